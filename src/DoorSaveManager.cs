@@ -8,7 +8,7 @@ public class DoorSaveManager : MonoBehaviour
 
     void Awake()
     {
-        // The folder named by savename must already exist; WriteAllText does not create it.
+        // Each save slot has its own folder named by the "savename" preference; Save makes it.
         savePath = Path.Combine(Application.persistentDataPath, "Saves/" + PlayerPrefs.GetString("savename", "defaultsave") + "/doorSave.json");
     }
 
@@ -26,6 +26,7 @@ public class DoorSaveManager : MonoBehaviour
         }
 
         string json = JsonUtility.ToJson(data);
+        Directory.CreateDirectory(Path.GetDirectoryName(savePath));
         File.WriteAllText(savePath, json);
     }
 

@@ -13,7 +13,7 @@ public class GunSaveManager : MonoBehaviour
 
     void Awake()
     {
-        // The save folder must already exist for Save to write.
+        // Each save slot has its own folder named by the "savename" preference; Save makes it.
         savePath = Path.Combine(Application.persistentDataPath, "Saves/" + PlayerPrefs.GetString("savename", "defaultsave") + "/gunSave.json");
     }
 
@@ -46,6 +46,7 @@ public class GunSaveManager : MonoBehaviour
         }
 
         string json = JsonUtility.ToJson(data);
+        Directory.CreateDirectory(Path.GetDirectoryName(savePath));
         File.WriteAllText(savePath, json);
     }
 

@@ -46,6 +46,7 @@ public class ZombieSaveManager : MonoBehaviour
         }
 
         string json = JsonUtility.ToJson(saveData);
+        Directory.CreateDirectory(Path.GetDirectoryName(savePath));
         File.WriteAllText(savePath, json);
     }
 

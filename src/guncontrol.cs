@@ -143,8 +143,8 @@ public class guncontrol : MonoBehaviour
         {
             reloadamount = invman.resources[bulletcode];
         }
-        // The full amount is removed before clamping, so rounds beyond magsize are lost: 5 of 8
-        // loaded plus 6 gives 8 and 3 are gone.
+        // Only what fits in the mag is taken, e.g. 5 of 8 loaded with perreload 6 takes 3.
+        reloadamount = Mathf.Min(reloadamount, magsize - currentbullets);
         invman.resources[bulletcode] -= reloadamount;
         currentbullets = Mathf.Clamp(reloadamount + currentbullets, 0, magsize);
         // Reloading stays true for reloadtime, which blocks firing and another reload.
