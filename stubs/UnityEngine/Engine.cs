@@ -209,14 +209,14 @@ namespace UnityEngine
             }
         }
 
-        // The fields Unity's serializer keeps: public or [SerializeField], and not [NonSerialized].
+        // The fields Unity's serializer keeps: public or [SerializeField].
         public static IEnumerable<FieldInfo> Serialized(Type type)
         {
             for (Type t = type; t != typeof(Component); t = t.BaseType)
             {
                 foreach (FieldInfo field in t.GetFields(Members | BindingFlags.DeclaredOnly))
                 {
-                    if ((field.IsPublic || field.IsDefined(typeof(SerializeField))) && !field.IsNotSerialized)
+                    if ((field.IsPublic || field.IsDefined(typeof(SerializeField))))
                     {
                         yield return field;
                     }
