@@ -8,11 +8,19 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // Each test plays the example's scene through the program's own typed lines.
-public class JobTests
+public class JobTests : IDisposable
 {
     private readonly string data = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
 
     public JobTests() => Load();
+
+    public void Dispose()
+    {
+        if (Directory.Exists(data))
+        {
+            Directory.Delete(data, true);
+        }
+    }
 
     private void Load(string pref = null, int value = 0)
     {

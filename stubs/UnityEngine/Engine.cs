@@ -51,7 +51,7 @@ namespace UnityEngine
             }
         }
 
-        internal static IEnumerable<T> Components<T>() where T : Component =>
+        internal static List<T> Components<T>() where T : Component =>
             Scene().Where(go => go.activeInHierarchy).SelectMany(go => go.components.OfType<T>()).ToList();
 
         public static void Frame()
@@ -65,7 +65,7 @@ namespace UnityEngine
                     agent.Step();
                 }
             }
-            List<MonoBehaviour> behaviours = Components<MonoBehaviour>().ToList();
+            List<MonoBehaviour> behaviours = Components<MonoBehaviour>();
             foreach (MonoBehaviour behaviour in behaviours)
             {
                 if (Runs(behaviour) && !behaviour.started)
@@ -174,7 +174,7 @@ namespace UnityEngine
         // Calls OnTriggerEnter and OnTriggerExit on both objects when a trigger starts or stops overlapping another collider.
         private static void Triggers()
         {
-            List<BoxCollider> boxes = Components<BoxCollider>().ToList();
+            List<BoxCollider> boxes = Components<BoxCollider>();
             HashSet<(BoxCollider, BoxCollider)> now = new HashSet<(BoxCollider, BoxCollider)>();
             for (int i = 0; i < boxes.Count; i++)
             {
