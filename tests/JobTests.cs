@@ -50,6 +50,7 @@ public class JobTests : IDisposable
         }
         return null;
     }
+
     private static invmanager Inv => Find("Player").GetComponent<invmanager>();
     private static guncontrol Pistol => Child("hand", "pistol").GetComponent<guncontrol>();
     private static Health Hp(string name) => Find(name).GetComponent<Health>();
