@@ -56,9 +56,9 @@ public static class Program
             }
             Engine.Frame();
         }
-        else if (words.Length == 2 && words[0] == "show" && Scene.Find(words[1]) != null)
+        else if (words.Length == 2 && words[0] == "show" && Scene.Find(words[1]) is GameObject shown)
         {
-            Show(Scene.Find(words[1]), "");
+            Show(shown, "");
         }
         else if (words.All(w => Buttons.Contains(w) || (w.Split('=') is [string axis, string value] && float.TryParse(value, out _))))
         {

@@ -199,13 +199,15 @@ namespace UnityEngine
 
         private static void Touch((BoxCollider a, BoxCollider b) pair, string method)
         {
-            foreach (MonoBehaviour behaviour in pair.a.gameObject.components.OfType<MonoBehaviour>().ToList())
+            Notify(pair.a, pair.b, method);
+            Notify(pair.b, pair.a, method);
+        }
+
+        private static void Notify(BoxCollider target, BoxCollider other, string method)
+        {
+            foreach (MonoBehaviour behaviour in target.gameObject.components.OfType<MonoBehaviour>().ToList())
             {
-                Call(behaviour, method, pair.b);
-            }
-            foreach (MonoBehaviour behaviour in pair.b.gameObject.components.OfType<MonoBehaviour>().ToList())
-            {
-                Call(behaviour, method, pair.a);
+                Call(behaviour, method, other);
             }
         }
 
