@@ -55,6 +55,7 @@ public class guncontrol : MonoBehaviour
     [SerializeField] private GameObject[] bulletholeprefabs;
 
     bool f1;
+    bool f1held;
     bool f2;
 
     [SerializeField] private Transform tip;
@@ -67,15 +68,17 @@ public class guncontrol : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // F1 and f2 turn true on any frame they were false, then false whenever the axis is not
-        // pressed, so while the trigger is held they flip every frame.
-        if (Input.GetAxis("Fire1") > 0 || !f1)
+        // F1 is true only on the frame the Fire1 axis is first pressed (f1held keeps last frame's
+        // state), so a held trigger fires a semi-auto gun once; f2 is true while Fire2 is held.
+        if (Input.GetAxis("Fire1") > 0)
         {
-            f1 = true;
+            f1 = !f1held;
+            f1held = true;
         }
         if (Input.GetAxis("Fire1") <= 0)
         {
             f1 = false;
+            f1held = false;
         }
 
         if (Input.GetAxis("Fire2") > 0 || !f2)

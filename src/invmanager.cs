@@ -55,8 +55,8 @@ public class invmanager : MonoBehaviour
     }
     void Update()
     {
-        // Healing can start again during a heal, using another item and starting another timer.
-        if (Input.GetButtonDown("realb") && resources[healint] > 0)
+        // A heal can not start while another is in progress.
+        if (Input.GetButtonDown("realb") && resources[healint] > 0 && !healing)
         {
             healing = true;
             resources[healint]--;

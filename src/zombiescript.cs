@@ -123,7 +123,7 @@ public class zombiescript : MonoBehaviour
                 foreach (Collider col in hitcolliders)
                 {
                     Vector3 direction = col.transform.position - head.position;
-                    if (Physics.Raycast(head.position, direction, out hit, smellrange, otherzombiemask))
+                    if (Physics.Raycast(head.position, direction, out hit, coneOfVisionRange, otherzombiemask))
                     {
                         if (hit.transform.tag == "Zombie")
                         {

@@ -175,9 +175,11 @@ public class JobTests : IDisposable
     {
         Play("Mouse1 Mouse0 *60");
         Assert.Equal(7, Get<int>(Pistol, "currentbullets"));
+        Play("Mouse1 Fire1=1 *60");
+        Assert.Equal(6, Get<int>(Pistol, "currentbullets"));
         Set(Pistol, "buttonhold", true);
         Play("Mouse1 Mouse0 *60");
-        Assert.Equal(4, Get<int>(Pistol, "currentbullets"));
+        Assert.Equal(3, Get<int>(Pistol, "currentbullets"));
     }
 
     [Fact]
