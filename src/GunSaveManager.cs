@@ -67,8 +67,6 @@ public class GunSaveManager : MonoBehaviour
             // All seven lists must be the same length; a shorter one throws while loading.
             for (int i = 0; i < data.gunnames.Count; i++)
             {
-                string gunName = data.gunnames[i];
-
                 GameObject instantiatedPrefab = Instantiate(Gundrop, new Vector3(data.posx[i], data.posy[i], data.posz[i]), Quaternion.Euler(data.rotx[i], data.roty[i], data.rotz[i]));
                 instantiatedPrefab.GetComponent<gunpickup>().gun = data.gunnames[i];
                 instantiatedPrefab.transform.SetParent(transform);

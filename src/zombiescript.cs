@@ -44,7 +44,6 @@ public class zombiescript : MonoBehaviour
     bool canseeplayer()
     {
         Vector3 direction = player.transform.position - head.position;
-        Collider[] hitcolliders = Physics.OverlapSphere(head.position, smellrange);
         RaycastHit hit;
         if (Physics.Raycast(head.position, direction, out hit, smellrange))
         {
@@ -147,8 +146,6 @@ public class zombiescript : MonoBehaviour
                 // Zeroing y keeps the turn to yaw only, so the body never tilts toward the player.
                 relativePos.y=0;
                 this.transform.rotation = Quaternion.LookRotation(relativePos);
-
-                Vector3 dirToPlayer = player.transform.position - this.transform.position;
 
                 if (Vector3.Distance(player.transform.position, this.transform.position) < attackRange)
                 {

@@ -218,7 +218,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo field in t.GetFields(Members | BindingFlags.DeclaredOnly))
                 {
-                    if ((field.IsPublic || field.IsDefined(typeof(SerializeField))))
+                    if (field.IsPublic || field.IsDefined(typeof(SerializeField)))
                     {
                         yield return field;
                     }
