@@ -23,7 +23,7 @@ public class cameras : MonoBehaviour
         closestCam = transform.GetChild(0);
         foreach (Transform child in transform)
         {
-            // Cams must line up one-to-one with the children, because Update reads cams[i] for
+            // cams must line up one-to-one with the children, because Update reads cams[i] for
             // child i.
             cams.Add(child.GetComponent<Camera>());
         }

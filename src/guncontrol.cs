@@ -68,7 +68,7 @@ public class guncontrol : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // F1 is true only on the frame the Fire1 axis is first pressed (f1held keeps last frame's
+        // f1 is true only on the frame the Fire1 axis is first pressed (f1held keeps last frame's
         // state), so a held trigger fires a semi-auto gun once; f2 is true while Fire2 is held.
         if (Input.GetAxis("Fire1") > 0)
         {
@@ -100,7 +100,7 @@ public class guncontrol : MonoBehaviour
             if (Mathf.Abs(Input.GetAxis("Vertical")) <= 0 && (Input.GetKey(KeyCode.Mouse1) || Input.GetAxis("Fire2") > 0) ||
                 reloading)
             {
-                // Powers[0] and powers[1] hold the left and right IK weights, x when lowered and y
+                // powers[0] and powers[1] hold the left and right IK weights, x when lowered and y
                 // when aiming.
                 lefthandpower = powers[0].y;
                 righthandpower = powers[1].y;
@@ -200,7 +200,7 @@ public class guncontrol : MonoBehaviour
             reCoiler.recoil(recoilmount);
             anim.Play(shootname);
             currentbullets -= 1;
-            // Canshoot comes back after timebetweenshots, which sets the fire rate.
+            // canshoot comes back after timebetweenshots, which sets the fire rate.
             Invoke("resetshoot", timebetweenshots);
         }
     }

@@ -2,10 +2,10 @@ using UnityEngine;
 
 public class healthpart : MonoBehaviour
 {
+    float starthealth;
     /// <summary>
     /// Damage taken since Start, scaled by damagemult: 100 down to 70 with mult 2 gives 60.
     /// </summary>
-    float starthealth;
     public float healthminus;
     public float damagemult;
 

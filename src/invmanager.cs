@@ -81,7 +81,7 @@ public class invmanager : MonoBehaviour
                 canvas.SetActive(true);
                 for (int i = 0; i < resources.Length; i++)
                 {
-                    // Resourcetext needs at least as many entries as resources.
+                    // resourcetext needs at least as many entries as resources.
                     resourcetext[i].text = string.Format("{0}", resources[i]);
                 }
 

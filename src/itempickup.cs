@@ -3,7 +3,7 @@ using UnityEngine;
 public class itempickup : MonoBehaviour
 {
     /// <summary>
-    /// Itemaddints and addamounts are parallel: addamounts[i] is added to resource itemaddints[i].
+    /// itemaddints and addamounts are parallel: addamounts[i] is added to resource itemaddints[i].
     /// </summary>
     [SerializeField] private int[] itemaddints;
     [SerializeField] private int[] addamounts;
