@@ -8,11 +8,11 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // Each test plays the example's scene through the program's own typed lines.
-public class JobTests : IDisposable
+public class GameplayTests : IDisposable
 {
     private readonly string data = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
 
-    public JobTests() => Load();
+    public GameplayTests() => Load();
 
     public void Dispose()
     {
